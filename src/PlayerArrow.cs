@@ -342,7 +342,7 @@ public class PlayerArrow : MonoBehaviour
                 LeanTween.cancel(this.gameObject);
                 LeanTween.rotateZ(this.gameObject, -50, 0.5f);
                 isAnimating = true;
-                ZSingleton<ZAudioMgr>.Instance.PlaySFX(audioTapUp, 0.25f);
+                ZSingleton<ZAudioMgr>.Instance.PlaySFXVolume(audioTapUp, 0.25f);
 
             }
 
@@ -366,9 +366,8 @@ public class PlayerArrow : MonoBehaviour
             return;
         }
 
-        // Awards a point on every ring trigger; Rings.Score ignores repeats, but this line still
-        // scores.
-        if (collision.gameObject.GetComponent<Rings>())
+        // Awards a point for a live ring only; a ring already scored through gives nothing.
+        if (collision.gameObject.GetComponent<Rings>() && collision.gameObject.GetComponent<Rings>().isAlive)
         {
 
             if (didScore == false)

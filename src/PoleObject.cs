@@ -300,6 +300,7 @@ public class PoleObject : MonoBehaviour
 
     private void SpawnCoin()
     {
+        m_objectSubCoin.SetActive(true);
     }
 
     public void FlyCoin()
@@ -683,9 +684,8 @@ public class PoleObject : MonoBehaviour
 
         float _currentTime = 0.0f;
         float _currentAlpha = 1.0f;
-        // _currentTime stops at 1 and never equals -1, so this loop runs every frame until the
-        // object is disabled or destroyed.
-        while (_currentTime != -1f)
+        // Ends once _currentTime reaches 1 and the alpha is 0.
+        while (_currentTime < 1f)
         {
             yield return new WaitForEndOfFrame();
             _currentTime = Mathf.MoveTowards(_currentTime, 1f, Time.deltaTime * 0.75f);

@@ -38,9 +38,7 @@ public class SpawnManager : ZSingleton<SpawnManager>
         {
             yTuning++;
 
-            // Uses Count - 1 here, unlike Spawn, so the last entry is never picked; with one entry
-            // the divisor is zero.
-            int idx = (yTuning % (randSequencePos.Count - 1));
+            int idx = (yTuning % randSequencePos.Count);
             float curYPos = randSequencePos[idx];
 
             GameObject ring = ZSingleton<ZObjectMgr>.Instance.Spawn2D(prefabRings.name, new Vector2(0, 0));

@@ -86,9 +86,7 @@ public class WaterBottle : MonoBehaviour
 					}
 				}
 			}
-			// This is a plain if, not else-if, so in mode 7 the chain below still runs and reaches
-			// the level-based branches.
-			if (GameScene.instance.GetMode() == 11)
+			else if (GameScene.instance.GetMode() == 11)
 			{
 				if (GetComponent<Rigidbody2D>().angularVelocity < 5f
 				&& GetComponent<Rigidbody2D>().angularVelocity > -5f)
@@ -403,7 +401,7 @@ public class WaterBottle : MonoBehaviour
 			if (coll.gameObject.GetComponent<PlatformObject>().currentNumber > GameScene.instance.GetLevel())
 			{
 				//NEED TO REMOVE TWEENS
-				if(coll.gameObject.GetComponent<PlatformObject>().isMoving != PlatformObject.DIRECTION.NONE)
+				if(coll.gameObject.GetComponent<PlatformObject>().isMoving != MOVESTATES.NONE)
 					LeanTween.cancel(coll.gameObject);
 
 				m_lastTouched = coll.gameObject;

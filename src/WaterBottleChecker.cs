@@ -14,8 +14,8 @@ public class WaterBottleChecker : MonoBehaviour
 	}
 
     /// <summary>
-    /// A platform further on sets isFlipped to 2 without setting m_lastTouched. Any other platform
-    /// ends the run.
+    /// A platform further on sets isFlipped to 2 and records the platform in m_lastTouched. Any
+    /// other platform ends the run.
     /// </summary>
     void OnCollisionEnter2D(Collision2D coll)
 	{
@@ -23,6 +23,7 @@ public class WaterBottleChecker : MonoBehaviour
 		{
 			if (coll.gameObject.GetComponent<PlatformObject>().currentNumber > GameScene.instance.GetLevel())
 			{
+				WaterBottle.Instance.m_lastTouched = coll.gameObject;
 				WaterBottle.Instance.isFlipped = 2;
 				Debug.Log("Flip 2 Checker");
 			}

@@ -42,9 +42,12 @@ public class ZCameraMgr : MonoBehaviour
 
 	public void DoShake()
 	{
-		// A call made mid-shake saves the shaken pose as the pose to restore.
-		OriginalPos = transform.position;
-		OriginalRot = transform.rotation;
+		// A call made mid-shake keeps the pose from before the shake as the pose to restore.
+		if (!Shaking)
+		{
+			OriginalPos = transform.position;
+			OriginalRot = transform.rotation;
+		}
 		ShakeIntensity = 0.05f;
 		ShakeDecay = 0.01f;
 		Shaking = true;
