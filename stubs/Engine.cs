@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.Attributes.HasFlag(FieldAttributes.NotSerialized))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false))
                         f.SetValue(to, Remap(f.GetValue(from), map));
         }
 

@@ -38,7 +38,8 @@ public class LTDescr
     internal bool Step(float deltaTime)
     {
         m_passed += deltaTime;
-        float t = m_duration > 0 ? Math.Min(m_passed / m_duration, 1) : 1;
+        // Frame times add up in floats, so a hair short of the end counts as the end.
+        float t = m_passed + 1e-5f >= m_duration ? 1 : m_passed / m_duration;
         float e = t >= 1 ? 1 : Ease(t);
         m_apply(m_back ? 1 - e : e);
         if (t < 1)
@@ -46,7 +47,7 @@ public class LTDescr
         if (m_pingPong)
         {
             m_back = !m_back;
-            m_passed = 0;
+            m_passed -= m_duration;
             return false;
         }
         m_onComplete?.Invoke();
@@ -73,7 +74,8 @@ public static class LeanTween
         return tween;
     }
 
-    static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
+    static float Lerp(float a, float b, float t) => a * (1 - t) + b * t;
+    static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a * (1 - t) + b * t;
 
     public static void cancel(GameObject gameObject) =>
         s_tweens.ForEach(t => t.m_cancelled |= ReferenceEquals(t.m_target, gameObject));
@@ -94,14 +96,14 @@ public static class LeanTween
     {
         Transform tr = gameObject.transform;
         float from = tr.position.y;
-        return Add(gameObject, time, t => tr.position = new Vector3(tr.position.x, from + (to - from) * t, tr.position.z));
+        return Add(gameObject, time, t => tr.position = new Vector3(tr.position.x, Lerp(from, to, t), tr.position.z));
     }
 
     public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
     {
         Transform tr = gameObject.transform;
         float from = tr.localPosition.y;
-        return Add(gameObject, time, t => tr.localPosition.y = from + (to - from) * t);
+        return Add(gameObject, time, t => tr.localPosition.y = Lerp(from, to, t));
     }
 
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
@@ -122,7 +124,7 @@ public static class LeanTween
     {
         Transform tr = gameObject.transform;
         float from = tr.localScale.y;
-        return Add(gameObject, time, t => tr.localScale.y = from + (to - from) * t);
+        return Add(gameObject, time, t => tr.localScale.y = Lerp(from, to, t));
     }
 
     /// <summary>Tweens the SpriteRenderer's colour, else the Renderer's material colour.</summary>
