@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The start: builds the flying game's scene, plays one session with its own input and prints what
 /// the project's code computed. As the physics engine would, it reports a contact when x positions
-/// cross: the player reaching a ring (within 20 of its centre),
-/// the player reaching a mover, and the miss checker reaching a ring.
+/// cross: the player reaching a ring (within 20 of its centre), the player reaching a mover, and
+/// the miss checker reaching a ring.
 /// </summary>
 public static class Program
 {
@@ -82,8 +82,8 @@ public static class Program
         Console.WriteLine($"new run: game {GameScene.instance.m_eState}, player {s.player.curState}, score {GameScene.instance.GetScore()}, rings at x {string.Join(", ", s.ActiveRings().ConvertAll(r => r.transform.position.x))}");
     }
 
-    /// <summary>Holds below the next live ring, releases above it (or releases when not steering), runs a
-    /// frame and reports the contacts that the frame made.</summary>
+    /// <summary>Holds below the next live ring and releases above it (or lets go when not
+    /// steering), runs a frame and reports the contacts that the frame made.</summary>
     static void Fly(bool steer)
     {
         Transform player = s.player.transform;
