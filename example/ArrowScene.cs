@@ -53,7 +53,7 @@ public class ArrowScene
         return obj;
     }
 
-    static T Sprite<T>(string name, GameObject parent = null, float x = 0, float y = 0) where T : Component
+    static T Make<T>(string name, GameObject parent = null, float x = 0, float y = 0) where T : Component
     {
         return Obj(name, parent, x, y).AddComponent<T>();
     }
@@ -82,16 +82,16 @@ public class ArrowScene
         s.player = player.AddComponent<PlayerArrow>();
         player.AddComponent<Rigidbody2D>().gravityScale = 0;
         player.AddComponent<BoxCollider2D>();
-        Sprite<SpriteRenderer>("Sprite", player);
+        Make<SpriteRenderer>("Sprite", player);
         GameObject particleHit = Obj("ParticleHit");
         particleHit.AddComponent<ParticleSystem>();
         particleHit.SetActive(false);
         Set(s.player, "minSpeed", 65f);
         Set(s.player, "maxSpeed", 90f);
         Set(s.player, "duration", 1f);
-        Set(s.player, "mainTrail", Sprite<TrailRenderer>("MainTrail", player));
-        Set(s.player, "topTrail", Sprite<TrailRenderer>("TopTrail", player, 0, 2));
-        Set(s.player, "bottomTrail", Sprite<TrailRenderer>("BottomTrail", player, 0, -2));
+        Set(s.player, "mainTrail", Make<TrailRenderer>("MainTrail", player));
+        Set(s.player, "topTrail", Make<TrailRenderer>("TopTrail", player, 0, 2));
+        Set(s.player, "bottomTrail", Make<TrailRenderer>("BottomTrail", player, 0, -2));
         Set(s.player, "originalColor", Color.white);
         Set(s.player, "speciaColor", new Color(1f, 0.85f, 0f));
         Set(s.player, "particleHit", particleHit);
@@ -127,7 +127,7 @@ public class ArrowScene
         Set(colorMgr, "listOfCloudColors", CloudColors);
         Set(colorMgr, "listOfParallaxBGColor", new List<Color> { new Color(0.3f, 0.3f, 0.5f), new Color(0.6f, 0.3f, 0.2f), new Color(0.1f, 0.1f, 0.2f) });
         Set(colorMgr, "listOfParallaxFGColor", new List<Color> { new Color(1f, 1f, 0.6f), new Color(1f, 0.7f, 0.4f), new Color(0.9f, 0.9f, 1f) });
-        Set(colorMgr, "listOfGeneralClouds", new List<SpriteRenderer> { Sprite<SpriteRenderer>("Cloud1", null, -50, 60), Sprite<SpriteRenderer>("Cloud2", null, 80, 50) });
+        Set(colorMgr, "listOfGeneralClouds", new List<SpriteRenderer> { Make<SpriteRenderer>("Cloud1", null, -50, 60), Make<SpriteRenderer>("Cloud2", null, 80, 50) });
 
         // The ring prefab, inactive, with its mover ahead of it.
         GameObject ring = Inactive("Ring");
@@ -135,26 +135,26 @@ public class ArrowScene
         ring.AddComponent<BoxCollider2D>().isTrigger = true;
         foreach (string art in new[] { "whiteInnerCircle", "whiteOuterCircle", "highlightInnerCircle", "highlightOuterCircle" })
             Set(rings, art, Art(art));
-        Set(rings, "ScaleEffect", Sprite<SpriteRenderer>("ScaleEffect", ring).gameObject);
-        Set(rings, "BGCircle", Sprite<SpriteRenderer>("BGCircle", ring));
-        Set(rings, "FGCircle", Sprite<SpriteRenderer>("FGCircle", ring));
-        Set(rings, "CrossIcon", Sprite<SpriteRenderer>("Cross", ring).gameObject);
-        Set(rings, "particles", Sprite<ParticleSystem>("Particles", ring));
-        Set(rings, "StickWallTop", Sprite<BoxCollider2D>("StickWallTop", ring, 0, 70).gameObject);
-        Set(rings, "StickWallBottom", Sprite<BoxCollider2D>("StickWallBottom", ring, 0, -70).gameObject);
+        Set(rings, "ScaleEffect", Make<SpriteRenderer>("ScaleEffect", ring).gameObject);
+        Set(rings, "BGCircle", Make<SpriteRenderer>("BGCircle", ring));
+        Set(rings, "FGCircle", Make<SpriteRenderer>("FGCircle", ring));
+        Set(rings, "CrossIcon", Make<SpriteRenderer>("Cross", ring).gameObject);
+        Set(rings, "particles", Make<ParticleSystem>("Particles", ring));
+        Set(rings, "StickWallTop", Make<BoxCollider2D>("StickWallTop", ring, 0, 70).gameObject);
+        Set(rings, "StickWallBottom", Make<BoxCollider2D>("StickWallBottom", ring, 0, -70).gameObject);
         Get<GameObject>(rings, "StickWallTop").tag = Get<GameObject>(rings, "StickWallBottom").tag = "Die";
-        rings.listOfClouds.Add(Sprite<SpriteRenderer>("RingCloud1", ring, 10, 40));
-        rings.listOfClouds.Add(Sprite<SpriteRenderer>("RingCloud2", ring, -10, -40));
-        Sprite<RingMover>("RingMover", ring, -40).rings = rings;
+        rings.listOfClouds.Add(Make<SpriteRenderer>("RingCloud1", ring, 10, 40));
+        rings.listOfClouds.Add(Make<SpriteRenderer>("RingCloud2", ring, -10, -40));
+        Make<RingMover>("RingMover", ring, -40).rings = rings;
         Set(spawnManager, "prefabRings", ring);
         spawnManager.randSequencePos = new List<float> { -30, 10, -10, 30, 0, 20, -20 };
 
         // The UI: character buttons and speech bubble.
-        s.prevButton = Sprite<Button>("PrevButton").gameObject;
-        s.nextButton = Sprite<Button>("NextButton").gameObject;
-        s.speechBubble = Sprite<Image>("SpeechBubble").gameObject;
-        s.textMessage = Sprite<Text>("TextMessage");
-        s.textPapi = Sprite<Text>("TextPapi");
+        s.prevButton = Make<Button>("PrevButton").gameObject;
+        s.nextButton = Make<Button>("NextButton").gameObject;
+        s.speechBubble = Make<Image>("SpeechBubble").gameObject;
+        s.textMessage = Make<Text>("TextMessage");
+        s.textPapi = Make<Text>("TextPapi");
         s.questionMark = Obj("QuestionMark");
         Set(s.shop, "prevButton", s.prevButton.GetComponent<Button>());
         Set(s.shop, "nextButton", s.nextButton.GetComponent<Button>());
@@ -168,16 +168,16 @@ public class ArrowScene
         // The unlock screen, inactive until a run's end opens it.
         GameObject unlock = Inactive("UnlockScreen");
         s.unlockMgr = unlock.AddComponent<UnlockMgr>();
-        s.gift = Sprite<SpriteRenderer>("Gift", unlock).gameObject;
-        s.buyButton = Sprite<Button>("BuyButton", unlock).gameObject;
+        s.gift = Make<SpriteRenderer>("Gift", unlock).gameObject;
+        s.buyButton = Make<Button>("BuyButton", unlock).gameObject;
         s.whiteFlash = Obj("WhiteFlash", unlock);
-        s.banner = Sprite<Text>("Banner", unlock, 0, 150);
+        s.banner = Make<Text>("Banner", unlock, 0, 150);
         Set(s.unlockMgr, "gift", s.gift);
         Set(s.unlockMgr, "buyButton", s.buyButton);
         Set(s.unlockMgr, "whiteFlash", s.whiteFlash);
         Set(s.unlockMgr, "textShopBanner", s.banner);
-        Set(s.unlockMgr, "particlesCelebration", Sprite<ParticleSystem>("Celebration", unlock).gameObject);
-        Set(s.unlockMgr, "background", Sprite<Image>("Background", unlock));
+        Set(s.unlockMgr, "particlesCelebration", Make<ParticleSystem>("Celebration", unlock).gameObject);
+        Set(s.unlockMgr, "background", Make<Image>("Background", unlock));
         foreach (string clip in new[] { "audioSwoosh", "audioButton", "audioShake", "audioCelebrate", "audioImpact" })
             Set(s.unlockMgr, clip, new AudioClip { name = clip });
 

@@ -98,11 +98,12 @@ public static class Program
         {
             float x = ring.transform.position.x;
             float dy = Mathf.Abs(player.position.y - ring.transform.position.y);
-            float moverX = ring.GetComponentInChildren<RingMover>().transform.position.x;
+            RingMover mover = ring.GetComponentInChildren<RingMover>();
+            float moverX = mover.transform.position.x;
             if (playerBefore < moverX && moverX <= player.position.x)
             {
                 s_moving[ring] = ring.transform.position.y;
-                ring.GetComponentInChildren<RingMover>().gameObject.SendMessage("OnTriggerEnter2D", s.player.GetComponent<Collider2D>());
+                mover.gameObject.SendMessage("OnTriggerEnter2D", s.player.GetComponent<Collider2D>());
             }
             if (playerBefore < x && x <= player.position.x && dy < 20)
             {
