@@ -36,10 +36,11 @@ public class ColorMgr : ZSingleton<ColorMgr>
     }
 
     /// <summary>
-    /// Snaps every target back to the first palette entry with no fade, for a new run.
+    /// Stops a running fade and snaps every target back to the first palette entry, for a new run.
     /// </summary>
     public void Initialize()
     {
+        StopCoroutine("ChangeColorCoroutine");
         curIdx = 0;
         objCamera.backgroundColor = listOfBgColors[curIdx];
 

@@ -342,7 +342,7 @@ public class PlayerArrow : MonoBehaviour
                 LeanTween.cancel(this.gameObject);
                 LeanTween.rotateZ(this.gameObject, -50, 0.5f);
                 isAnimating = true;
-                ZSingleton<ZAudioMgr>.Instance.PlaySFXVolume(audioTapUp, 0.25f);
+                ZSingleton<ZAudioMgr>.Instance.PlaySFXVolume(audioTapDown, 0.25f);
 
             }
 

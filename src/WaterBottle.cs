@@ -182,7 +182,7 @@ public class WaterBottle : MonoBehaviour
 
 		if (GameScene.instance.GetCurrentMode() == 14)
 		{
-			if (isNearLava())
+			if (isFlipped != 3 && isNearLava())
 			{
 				GameScene.instance.Die();
 				isFlipped = 3;

@@ -151,6 +151,8 @@ public class KitTests : TestScene
         Host.Step(Dt);
         Assert.Equal(GAME_STATE.RESULTS, State);
         Assert.True(bottle.m_objectSmokeParticle.activeSelf);
+        Run(1f);
+        Assert.Equal(-49, bottle.transform.position.y, 3);
     }
 
     [Fact]
