@@ -21,13 +21,13 @@ public static class Program
         s = ArrowScene.Build();
         Host.Step(Dt);
 
-        Console.WriteLine("== J1 set-up");
+        Console.WriteLine("== set-up");
         Console.WriteLine($"character: {s.textPapi.text} says \"{s.textMessage.text}\"");
         foreach (Rings ring in s.ActiveRings())
             Console.WriteLine($"ring at x {ring.transform.position.x}, y {ring.transform.position.y}");
         Console.WriteLine($"camera z {s.camera.transform.position.z}, size {s.camera.orthographicSize}, background {s.camera.backgroundColor}");
 
-        Console.WriteLine("== J8 choose a character");
+        Console.WriteLine("== choose a character");
         s.shop.CallBack_NextCharacter();
         Console.WriteLine($"next: {s.textPapi.text} / {s.textMessage.text}");
         s.shop.CallBack_NextCharacter();
@@ -35,14 +35,14 @@ public static class Program
         s.shop.CallBack_PrevCharacter();
         Console.WriteLine($"prev: {s.textPapi.text} / {s.textMessage.text}, question mark shown: {s.questionMark.activeSelf}");
 
-        Console.WriteLine("== J2 first press");
+        Console.WriteLine("== first press");
         Host.SetMouseButton(true);
         Host.Step(Dt);
         Console.WriteLine($"player {s.player.curState}, velocity {s.player.GetComponent<Rigidbody2D>().velocity}, buttons shown: {s.prevButton.activeSelf}");
         Host.Step(Dt, 60);
         Console.WriteLine($"camera size after {Host.time:0.##} s: {s.camera.orthographicSize}");
 
-        Console.WriteLine("== J3-J6 flight");
+        Console.WriteLine("== flight");
         int lastScore = 0;
         float paletteCheck = float.MaxValue;
         while (GameScene.instance.m_eState != GAME_STATE.RESULTS && Host.time < 60)
@@ -67,13 +67,13 @@ public static class Program
             }
         }
 
-        Console.WriteLine("== J7 the run ends");
+        Console.WriteLine("== the run ends");
         Console.WriteLine($"game {GameScene.instance.m_eState}, player {s.player.curState}, sprite {s.player.GetComponentInChildren<SpriteRenderer>().sprite}, best score {GameScene.instance.GetBestScore()}, points in all {GameScene.instance.GetCurrentHits()}");
         Host.Step(Dt, 40);
         Rigidbody2D body = s.player.GetComponent<Rigidbody2D>();
         Console.WriteLine($"0.8 s later: gravity scale {body.gravityScale}, velocity y {body.velocity.y:0.#}, miss checker active: {s.missChecker.gameObject.activeSelf}, trails on: {ArrowScene.Get<TrailRenderer>(s.player, "mainTrail").enabled}, cross scale {ArrowScene.Get<GameObject>(s_missed, "CrossIcon").transform.localScale.x:0.#}");
 
-        Console.WriteLine("== J9 unlock");
+        Console.WriteLine("== unlock");
         Host.Step(Dt, 100);
         Console.WriteLine($"unlock screen open: {s.unlockMgr.gameObject.activeSelf}, gift y {s.gift.transform.localPosition.y:0.#}, banner scale {s.banner.transform.localScale.x:0.##}, buy button y {s.buyButton.transform.localPosition.y:0.#}");
         s.unlockMgr.CallBack_UnlockGift();

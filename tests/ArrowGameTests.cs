@@ -42,7 +42,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J1_SetUpPlacesRingsPlayerCameraPaletteAndButtons()
+    public void SetUpPlacesRingsPlayerCameraPaletteAndButtons()
     {
         List<Rings> rings = s.ActiveRings();
         Assert.Equal(new float[] { 200, 280, 360, 440, 520 }, rings.Select(r => r.transform.position.x));
@@ -70,7 +70,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J2_FirstPressStartsTheRunOnce()
+    public void FirstPressStartsTheRunOnce()
     {
         Press();
         Assert.Equal(PlayerState.IN_GAME, s.player.curState);
@@ -94,7 +94,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J3_HoldingRisesReleasingFallsWithTiltSpeedAndCamera()
+    public void HoldingRisesReleasingFallsWithTiltSpeedAndCamera()
     {
         Press();
         Run(1);
@@ -127,7 +127,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J4_ALiveRingScoresOnceTurnsWhiteAndSpawnsOneAhead()
+    public void ALiveRingScoresOnceTurnsWhiteAndSpawnsOneAhead()
     {
         Press();
         Rings ring = s.ActiveRings()[0];
@@ -193,7 +193,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J5_PaletteFadesAtFifteenAndSnapsBackOnSetUp()
+    public void PaletteFadesAtFifteenAndSnapsBackOnSetUp()
     {
         Points(15);
         Run(0.5f);
@@ -223,7 +223,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J6_FromTwelveAReachedMoverMovesItsRing()
+    public void FromTwelveAReachedMoverMovesItsRing()
     {
         Rings ring = s.ActiveRings()[3];
         ring.transform.position = new Vector3(440, 30, 0);
@@ -242,7 +242,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J7_AMissedRingEndsTheRunAndTheBodyFallsAfterAPause()
+    public void AMissedRingEndsTheRunAndTheBodyFallsAfterAPause()
     {
         Press();
         Points(3);
@@ -303,7 +303,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J8_NextAndPrevCycleCharactersAndTheChoiceIsRestored()
+    public void NextAndPrevCycleCharactersAndTheChoiceIsRestored()
     {
         s.shop.CallBack_NextCharacter();
         Assert.Equal("-?????", s.textPapi.text);
@@ -330,7 +330,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J9_EnoughPointsOpenTheGiftAndBuyingUnlocksTheNextCharacter()
+    public void EnoughPointsOpenTheGiftAndBuyingUnlocksTheNextCharacter()
     {
         Press();
         Points(10);
@@ -374,7 +374,7 @@ public class ArrowGameTests : TestScene
     }
 
     [Fact]
-    public void J11_TrailsTakeTheSpecialOrOriginalColour()
+    public void TrailsTakeTheSpecialOrOriginalColour()
     {
         s.player.ChangeColor(true);
         Assert.Equal(new Color(1f, 0.85f, 0f), ArrowScene.Get<TrailRenderer>(s.player, "topTrail").startColor);

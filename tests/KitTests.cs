@@ -44,7 +44,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J12_AFlippedBottleArmsOnAFurtherPlatformAndScoresWhenSettled()
+    public void AFlippedBottleArmsOnAFurtherPlatformAndScoresWhenSettled()
     {
         WaterBottle bottle = Bottle(0);
         Rigidbody2D body = bottle.GetComponent<Rigidbody2D>();
@@ -191,7 +191,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J13_CheckersArmAFurtherPlatformAndEndTheRunOtherwise()
+    public void CheckersArmAFurtherPlatformAndEndTheRunOtherwise()
     {
         WaterBottle bottle = Bottle(0);
         WaterBottleChecker checker = Make<WaterBottleChecker>("Checker");
@@ -272,7 +272,7 @@ public class KitTests : TestScene
     static float Alpha(GameObject part) => part.GetComponent<Renderer>().material.color.a;
 
     [Fact]
-    public void J14_SpawnPreparesThePoleAndItsFlagAndTexts()
+    public void SpawnPreparesThePoleAndItsFlagAndTexts()
     {
         PoleObject pole = Pole(0);
         pole.setFlagPole();
@@ -434,7 +434,7 @@ public class KitTests : TestScene
     // ---- Other components ----
 
     [Fact]
-    public void J10_ParallaxScrollsStopsAndResetsAndTheFloorMovesOn()
+    public void ParallaxScrollsStopsAndResetsAndTheFloorMovesOn()
     {
         Parallex layer = Make<Parallex>("Layer", 5, 0);
         layer.parallaxSpeed = new Vector3(10, 0, 0);
@@ -466,7 +466,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J15_WindSetsForceLabelAndSideByDirection()
+    public void WindSetsForceLabelAndSideByDirection()
     {
         WindManager wind = Make<WindManager>("Wind");
         wind.m_windZone = Make<AreaEffector2D>("Zone").gameObject;
@@ -498,7 +498,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J16_BallCollidesOnlyFallingCurvesUntilResetAndDiesOnDie()
+    public void BallCollidesOnlyFallingCurvesUntilResetAndDiesOnDie()
     {
         KitScene(0);
         Ball ball = Make<Ball>("Ball");
@@ -524,7 +524,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J17_SpinningPlatformTurnsHalfwayPausesAndTurnsOn()
+    public void SpinningPlatformTurnsHalfwayPausesAndTurnsOn()
     {
         PlatformSpinning platform = Make<PlatformSpinning>("Spinner");
         platform.MakeSpin();
@@ -539,7 +539,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J18_ProjectileCheckerEndsTheRunOnceAndNotInResults()
+    public void ProjectileCheckerEndsTheRunOnceAndNotInResults()
     {
         KitScene(0);
         ProjectileChecker checker = Make<ProjectileChecker>("Projectile");
@@ -558,7 +558,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J19_ShakeRestoresThePoseFromBeforeItEvenWhenRepeated()
+    public void ShakeRestoresThePoseFromBeforeItEvenWhenRepeated()
     {
         ZCameraMgr camera = Make<ZCameraMgr>("Camera", 1, 2);
         Host.Step(Dt);
@@ -575,7 +575,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J20_TweenEffectsBlinkScaleAndFadeIn()
+    public void TweenEffectsBlinkScaleAndFadeIn()
     {
         ZBlinker blinker = Make<ZBlinker>("Blinker");
         SpriteRenderer blink = blinker.gameObject.AddComponent<SpriteRenderer>();
@@ -600,7 +600,7 @@ public class KitTests : TestScene
     }
 
     [Fact]
-    public void J21_WithReplacesOnlyTheGivenComponents()
+    public void WithReplacesOnlyTheGivenComponents()
     {
         Assert.Equal(new Vector3(1, 5, 3), new Vector3(1, 2, 3).With(y: 5));
         Assert.Equal(new Vector3(0, 2, 9), new Vector3(1, 2, 3).With(x: 0, z: 9));
