@@ -237,9 +237,7 @@ public class PlayerArrow : MonoBehaviour
     private IEnumerator IdleAnimation()
     {
         int idx = 0;
-        int timeToChangeIdx = 0;
         int spriteLoop = 0;
-        bool performTransition = false;
         while (true)
         {
             if (spriteLoop == 0)

@@ -423,7 +423,6 @@ public class PoleObject : MonoBehaviour
     /// </summary>
     private void SetActivatedPos()
     {
-        GameObject gameObject = this.gameObject;
         exactYPosition = gameObject.transform.position.y;
 
         switch (m_poleType)
@@ -532,7 +531,6 @@ public class PoleObject : MonoBehaviour
 
     public void MoveFixedAnimPole()
     {
-        GameObject gameObject = this.gameObject;
         // Slides back to the y recorded in SetActivatedPos.
         LeanTween.moveY(gameObject, exactYPosition, 0.7f);
         int currentMode = GameScene.instance.GetMode();
@@ -556,7 +554,6 @@ public class PoleObject : MonoBehaviour
 
     public void MovePole()
     {
-        GameObject gameObject = this.gameObject;
         float duration = UnityEngine.Random.Range(1.8f, 2.6f);
         // The random duration is overridden; the ping-pong always uses 2 seconds.
         duration = 2;

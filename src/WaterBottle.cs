@@ -212,15 +212,11 @@ public class WaterBottle : MonoBehaviour
 			boxBounds.Encapsulate(colliders[i].bounds);
 		}
 
-		float width = boxBounds.extents.x;
-		float height = boxBounds.extents.y;
 		float bPositionX = m_lastTouched.transform.position.x;
-		float bPositionY = m_lastTouched.transform.position.y;
 		// The edges are the platform pivot x plus or minus the combined half-width. A pivot at x 3
 		// with half-width 2 accepts bottle x between 1 and 5.
 		float localBLeftX = bPositionX - boxBounds.extents.x;
 		float localBRightX = bPositionX + boxBounds.extents.x;
-		float localBTopY = bPositionY + boxBounds.extents.y;
 
 		//Check if Within X Boundries and above the platform
 		if(this.transform.position.x > localBLeftX && this.transform.position.x < localBRightX)

@@ -18,8 +18,6 @@ public class WaterBottleScoreChecker : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D coll)
 	{
-		string colName = coll.gameObject.name;
-
 		GameScene.instance.Die();
 	}
 

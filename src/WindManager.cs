@@ -82,11 +82,7 @@ public class WindManager : MonoBehaviour
 
     private float GetIntensity(float p_intensity)
     {
-        float actualIntensity = 0f;
-
-        actualIntensity = remapValue(p_intensity, 0f, 5f, 0f, MAX_WIND);
-
-        return actualIntensity;
+        return remapValue(p_intensity, 0f, 5f, 0f, MAX_WIND);
     }
 
     private float remapValue(float p_value, float p_from1, float p_to1, float p_from2, float p_to2)
